@@ -1,4 +1,3 @@
-using GrapeCity.Win.MultiRow;
 using System;
 using System.Text;
 using System.IO;
@@ -10,6 +9,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.OleDb;
 using EspInfo;
+using Dorbebex.Tools;
 
 namespace EspVerCheck
 {
@@ -503,21 +503,31 @@ namespace EspVerCheck
 			{
 				cDbInfo = GlobalType.DbInfoArray[i];
 				cKijyunInfo = GlobalType.KijyunArray[i];
-				if (cDbInfo.Year != "")
-				{
-					//年度チェック
-					if (ADConverter.CompYear(cDbInfo.Year, cKijyunInfo.Year) < 0)
-						return (true);
-					//Dbバージョンチェック
-					if (cDbInfo.DbVer < cKijyunInfo.DbVer)
-						return (true);
-					//更新ファイルチェック
-					//txtファイル
-					if (IsFindWiztxt(sInstallPath, cKijyunInfo))
-						return (true);
-					if (IsFindSKP(sInstallPath, cKijyunInfo))
-						return (true);
-				}
+				if (IsKijyunUpdate(sInstallPath, cDbInfo, cKijyunInfo))
+					return (true);
+			}
+			return (false);
+		}
+		/// <summary>
+		/// 基準ごとのバージョン確認
+		/// </summary>
+		/// <returns>true:要更新 , false:最新（使用していない基準を含む）</returns>
+		public static bool IsKijyunUpdate(string sInstallPath, GlobalType.DbInfo cDbInfo, GlobalType.KijyunInfo cKijyunInfo)
+		{
+			if (cDbInfo.Year != "")
+			{
+				//年度チェック
+				if (ADConverter.CompYear(cDbInfo.Year, cKijyunInfo.Year) < 0)
+					return (true);
+				//Dbバージョンチェック
+				if (cDbInfo.DbVer < cKijyunInfo.DbVer)
+					return (true);
+				//更新ファイルチェック
+				//txtファイル
+				if (IsFindWiztxt(sInstallPath, cKijyunInfo))
+					return (true);
+				if (IsFindSKP(sInstallPath, cKijyunInfo))
+					return (true);
 			}
 			return (false);
 		}

@@ -16,9 +16,9 @@ namespace Dorbebex.Tools
             int ret = def;
             try
             {
-                // Throws IOException when the name is absent, so the default is returned.
-                // Conversion errors are also swallowed into the default.
-                rKey.GetValueKind(name);
+                // An absent name throws IOException on Windows and gives Unknown under Mono; either
+                // way the default is returned. Conversion errors are also swallowed into the default.
+                if (rKey.GetValueKind(name) == RegistryValueKind.Unknown) return def;
                 ret = Convert.ToInt32(rKey.GetValue(name));
             }
             catch (Exception) { }
@@ -34,7 +34,7 @@ namespace Dorbebex.Tools
             double ret = def;
             try
             {
-                rKey.GetValueKind(name);
+                if (rKey.GetValueKind(name) == RegistryValueKind.Unknown) return def;
                 ret = Convert.ToDouble(rKey.GetValue(name));
             }
             catch (Exception) { }

@@ -122,5 +122,29 @@ namespace Dorbebex.Tools
             if (node.Attributes[xpath] == null) return "";
             return node.Attributes[xpath].Value;
         }
+        /// <summary>
+        /// 属性値を型を指定して取得する（属性がない場合、文字列は""、数値は0）
+        /// </summary>
+        public static T GetAttribute<T>(XmlNode node, string name)
+        {
+            if (typeof(T) == typeof(string))
+                return (T)(object)GetAttributeString(node, name);
+            if (node.Attributes[name] == null || !SMath.IsNumeric(node.Attributes[name].Value))
+                return default(T);
+            return (T)Convert.ChangeType(node.Attributes[name].Value, typeof(T));
+        }
+        /// <summary>
+        /// 属性値を設定する（属性がない場合は追加する）
+        /// </summary>
+        public static void SetAttribute(XmlNode node, string name, string value)
+        {
+            XmlAttribute attr = node.Attributes[name];
+            if (attr == null)
+            {
+                attr = node.OwnerDocument.CreateAttribute(name);
+                node.Attributes.Append(attr);
+            }
+            attr.Value = value;
+        }
     }
 }
