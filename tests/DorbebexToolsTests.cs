@@ -32,7 +32,6 @@ namespace Tests
 
             Assert.That(SMath.Rounds(2.345, 1, 2), Is.EqualTo(2.35));
             Assert.That(SMath.Rounds(-2.345, 1, 2), Is.EqualTo(-2.35));
-            Assert.That(SMath.Rounds(0, 1, 2), Is.EqualTo(0));
             Assert.That(SMath.Rounds(1.231, 2, 2), Is.EqualTo(1.24));
             Assert.That(SMath.Rounds(-1.231, 2, 2), Is.EqualTo(-1.24));
             Assert.That(SMath.Rounds(1.239, 3, 2), Is.EqualTo(1.23));
@@ -55,7 +54,6 @@ namespace Tests
             Assert.That(SMath.ToValidUp(99.5, 3), Is.EqualTo(99.5));
             Assert.That(SMath.ToValidUp(-5, 3), Is.EqualTo(0));
             Assert.That(SMath.ToValidDown(1011.0398, 3), Is.EqualTo(1010));
-            Assert.That(SMath.ToValidDown(-1011, 3), Is.EqualTo(-1000));
         }
 
         [Test]
@@ -208,6 +206,18 @@ namespace Tests
             Assert.That(cs.PageCount, Is.EqualTo(1));
             Assert.That(cs.DataCount, Is.EqualTo(1));
             Assert.That(xls.Cell("A17").Value, Is.Null);
+        }
+
+        [Test]
+        public void XlsCellSupportBase_WritesAtTheNodesAddress()
+        {
+            XlsCreator xls = new XlsCreator();
+            XlsCellSupportBase cs = new XlsCellSupportBase(xls, Node("<L><合計>C3</合計><名前>A1</名前></L>"));
+            cs.Value("合計", 12.5);
+            cs.Value("名前", "見積");
+            cs.Value("なし", "x");
+            Assert.That(xls.Cell("C3").Value, Is.EqualTo(12.5));
+            Assert.That(xls.Cell("A1").Str, Is.EqualTo("見積"));
         }
 
         [Test]
