@@ -10,7 +10,7 @@ namespace Tests
 {
     public class DorbebexToolsTests
     {
-        private static XmlNode Node(string xml)
+        internal static XmlNode Node(string xml)
         {
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(xml);

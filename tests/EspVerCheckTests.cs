@@ -39,13 +39,6 @@ namespace Tests
         private const string Product = "EspVerCheckTest";
         private string dir, wiz, skp;
 
-        private static XmlNode Node(string xml)
-        {
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(xml);
-            return doc.DocumentElement;
-        }
-
         [SetUp]
         public void SetUp()
         {
@@ -60,12 +53,12 @@ namespace Tests
                 key.SetValue("InstallPath", dir);
 
             GlobalType.PgInfoArray = new GlobalType.PgInfo[] {
-                new GlobalType.PgInfo(Node("<Pg ProductName='" + Product + "' Year='2024' NewVer='1.0.0.0'/>")),
-                new GlobalType.PgInfo(Node("<Pg NewVer='0.0.0.0'/>")) };
+                new GlobalType.PgInfo(DorbebexToolsTests.Node("<Pg ProductName='" + Product + "' Year='2024' NewVer='1.0.0.0'/>")),
+                new GlobalType.PgInfo(DorbebexToolsTests.Node("<Pg NewVer='0.0.0.0'/>")) };
             GlobalType.KijyunArray = new GlobalType.KijyunInfo[GlobalType.KijyunMax];
-            GlobalType.KijyunArray[0] = new GlobalType.KijyunInfo(Node("<Kijyun No='401' Name='国土交通省' Year='2024年' DbVer='2'" +
+            GlobalType.KijyunArray[0] = new GlobalType.KijyunInfo(DorbebexToolsTests.Node("<Kijyun No='401' Name='国土交通省' Year='2024年' DbVer='2'" +
                 " WizMk='KOK' WizDate='2024/04/01' PakMk='KOK_1' PakDate='2024/04/01'/>"));
-            GlobalType.KijyunArray[1] = new GlobalType.KijyunInfo(Node("<Kijyun No='406' Name='農林水産省' Year='2024年' DbVer='1'/>"));
+            GlobalType.KijyunArray[1] = new GlobalType.KijyunInfo(DorbebexToolsTests.Node("<Kijyun No='406' Name='農林水産省' Year='2024年' DbVer='1'/>"));
             GlobalType.DbInfoArray = new GlobalType.DbInfo[GlobalType.KijyunMax];
             for (int i = 0; i < GlobalType.KijyunMax; i++)
                 GlobalType.DbInfoArray[i] = new GlobalType.DbInfo { Year = "" };
