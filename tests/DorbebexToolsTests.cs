@@ -42,7 +42,7 @@ namespace Tests
             Assert.That(SMath.RoundsMargin(2.344, 1, 2), Is.EqualTo(0.004).Within(1e-9));
             Assert.That(SMath.RoundsMargin(1.231, 2, 2), Is.EqualTo(0.009).Within(1e-9));
             Assert.That(SMath.RoundsMargin(1.239, 3, 2), Is.EqualTo(-0.009).Within(1e-9));
-            Assert.That(SMath.RoundsMargin(1011.0398, 4, 3), Is.EqualTo(1010));
+            Assert.That(SMath.RoundsMargin(1011.0398, 4, 3), Is.EqualTo(-1.0398).Within(1e-9));
             Assert.That(SMath.RoundsMargin(1.5, 9, 0), Is.EqualTo(0));
         }
 
@@ -119,7 +119,7 @@ namespace Tests
         [Test]
         public void Xml_FindAndValues()
         {
-            XmlNode root = Node("<R><N id='1' v='a'/><N id='2' v='b'/><D>2.5</D><I>3</I><X>abc</X><B>False</B><E></E></R>");
+            XmlNode root = Node("<R><N id='1' v='a'/><N id='2' v='b'/><D>2.5</D><I>3</I><F>2.7</F><X>abc</X><B>False</B><E></E></R>");
             Assert.That(Xml.Find(root, "N", "id", "2").Attributes["v"].Value, Is.EqualTo("b"));
             Assert.That(Xml.Find(root, "N", "id", "3"), Is.Null);
 
@@ -130,6 +130,8 @@ namespace Tests
             Assert.That(Xml.GetValueInt(root, "I"), Is.EqualTo(3));
             Assert.That(Xml.GetValueInt(root, "Z"), Is.EqualTo(0));
             Assert.That(Xml.GetValueInt(root, "X", 9), Is.EqualTo(9));
+            Assert.That(Xml.GetValueInt(root, "F"), Is.EqualTo(3));
+            Assert.That(Xml.GetValueInt(root, "F", 9), Is.EqualTo(3));
             Assert.That(Xml.GetValueBool(root, "B"), Is.False);
             Assert.That(Xml.GetValueBool(root, "E"), Is.True);
             Assert.That(Xml.GetValueBool(root, "Z"), Is.False);
@@ -146,6 +148,7 @@ namespace Tests
             Assert.That(Xml.GetAttributeInt(node, "i"), Is.EqualTo(4));
             Assert.That(Xml.GetAttributeInt(node, "bad"), Is.EqualTo(0));
             Assert.That(Xml.GetAttributeInt(node, "none"), Is.EqualTo(0));
+            Assert.That(Xml.GetAttributeInt(node, "d"), Is.EqualTo(2));
             Assert.That(Xml.GetAttributeDouble(node, "d"), Is.EqualTo(1.5));
             Assert.That(Xml.GetAttributeDouble(node, "bad"), Is.EqualTo(0));
             Assert.That(Xml.GetAttributeString(node, "s"), Is.EqualTo("x"));
@@ -156,6 +159,7 @@ namespace Tests
             Assert.That(Xml.GetAttribute<double>(node, "d"), Is.EqualTo(1.5));
             Assert.That(Xml.GetAttribute<int>(node, "i"), Is.EqualTo(4));
             Assert.That(Xml.GetAttribute<int>(node, "none"), Is.EqualTo(0));
+            Assert.That(Xml.GetAttribute<int>(node, "d"), Is.EqualTo(2));
             Assert.That(Xml.GetAttribute<double>(node, "bad"), Is.EqualTo(0));
 
             Xml.SetAttribute(node, "s", "y");

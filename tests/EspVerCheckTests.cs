@@ -218,6 +218,22 @@ namespace Tests
         }
 
         [Test]
+        public void SetProxy_WithoutProxyEnableGoesDirect()
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Internet Settings", true))
+            {
+                key.DeleteValue("ProxyEnable");
+                try
+                {
+                    WebClient wc = new WebClient();
+                    Assert.That(new Check().SetProxy(ref wc), Is.EqualTo(0));
+                    Assert.That(wc.Proxy, Is.Null);
+                }
+                finally { key.SetValue("ProxyEnable", 1); }
+            }
+        }
+
+        [Test]
         public void LoadVer_InfoFileWithoutNodeFails()
         {
             File.WriteAllText(Path.Combine(root, "sekisan/EspVerInfo.xml"), "<EspInfo><Pg ProductName='x' /></EspInfo>");

@@ -168,7 +168,8 @@ namespace EspVerCheck
 			#endregion
 			InitDbInfo();
 			result = LoadDbInfo();
-			LoadDSLInfo();
+			if (result == 0)
+				LoadDSLInfo();
 			return (result);
 		}
 		/// <summary>
@@ -352,6 +353,7 @@ namespace EspVerCheck
 			catch (DllNotFoundException ex)
 			{
 				MessageBox.Show(ex.Message, Application.ProductName);
+				return (-1);
 			}
 			StringBuilder DbPass = new StringBuilder(256);
 			EVC.GetPassEVC(sESWXPath, DbPass, (uint)DbPass.Capacity);
@@ -544,9 +546,10 @@ namespace EspVerCheck
 			
 			if(myKey == null)
 				return -1;
-			int iProxyUse = ((int)myKey.GetValue("ProxyEnable") == 0) ? ((bool)false).GetHashCode() : ((bool)true).GetHashCode();
+			int iProxyUse = ((int)myKey.GetValue("ProxyEnable", 0) == 0) ? ((bool)false).GetHashCode() : ((bool)true).GetHashCode();
 			bProxyUse = (iProxyUse == 0) ? false : true;
 			ProxyServer = (String)myKey.GetValue("ProxyServer");
+			myKey.Close();
 			return 0;
 		}
 		/// <summary>

@@ -50,7 +50,7 @@ namespace Dorbebex.Tools
         }
         public static double RoundsMargin(double value, int RoundType, int digits)
         {
-            // Type 1 gives the amount removed. Types 2 and 3 give the adjustment to add, which is
+            // Type 1 gives the amount removed. Types 2 to 4 give the adjustment to add, which is
             // positive for up and negative for down.
             if (RoundType == 1)
                 return value - ToHalfAdjust(value, digits);
@@ -59,7 +59,7 @@ namespace Dorbebex.Tools
             else if (RoundType == 3)
                 return -(value - ToRoundDown(value, digits));
             else if (RoundType == 4)
-                return ToValidDown(value, digits);
+                return -(value - ToValidDown(value, digits));
             return 0;
         }
         /// <summary>

@@ -58,16 +58,16 @@ namespace Dorbebex.Tools
         {
             XmlNode N = node.SelectSingleNode(xpath);
             if (N == null || !SMath.IsNumeric(N.InnerText)) return 0;
-            // Text that passes IsNumeric but is not an integer, such as "1.5", makes
-            // Convert.ToInt32 throw.
-            return Convert.ToInt32(N.InnerText);
+            // Text that passes IsNumeric but is not an integer, such as "1.5", is rounded to an
+            // integer.
+            return Convert.ToInt32(Convert.ToDouble(N.InnerText));
         }
         public static int GetValueInt(XmlNode node, string xpath,int defaultValue)
         {
             XmlNode N = node.SelectSingleNode(xpath);
             if (N == null) return defaultValue;
             if (SMath.IsNumeric(N.InnerText))
-                return Convert.ToInt32(N.InnerText);
+                return Convert.ToInt32(Convert.ToDouble(N.InnerText));
             else
                 return defaultValue;
         }
@@ -105,7 +105,7 @@ namespace Dorbebex.Tools
             // The xpath argument is used as a plain attribute name, not as an XPath.
             if (node.Attributes[xpath] == null) return 0;
             if (SMath.IsNumeric(node.Attributes[xpath].Value))
-                return Convert.ToInt32(node.Attributes[xpath].Value);
+                return Convert.ToInt32(Convert.ToDouble(node.Attributes[xpath].Value));
             else
                 return 0;
         }
@@ -131,7 +131,7 @@ namespace Dorbebex.Tools
                 return (T)(object)GetAttributeString(node, name);
             if (node.Attributes[name] == null || !SMath.IsNumeric(node.Attributes[name].Value))
                 return default(T);
-            return (T)Convert.ChangeType(node.Attributes[name].Value, typeof(T));
+            return (T)Convert.ChangeType(Convert.ToDouble(node.Attributes[name].Value), typeof(T));
         }
         /// <summary>
         /// 属性値を設定する（属性がない場合は追加する）
