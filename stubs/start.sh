@@ -5,7 +5,7 @@
 # 環境変数：ESP_INSTALL（インストール先）、ESP_PORT（サーバーのポート）、ESP_SAMPLE_UPDATED=1（すべて最新のDB）
 set -euo pipefail
 cd "$(dirname "$0")/.."
-dotnet build 001_EspVerCheck/EspVerCheck.csproj -v q -nologo >/dev/null
+dotnet build EspVerCheck/EspVerCheck.csproj -v q -nologo >/dev/null
 dotnet build stubs/sample/ESP/ESP.csproj -v q -nologo >/dev/null
 PORT=${ESP_PORT:-8765}
 python3 stubs/sample/prepare.py "${ESP_INSTALL:-/tmp/espvercheck-install}" "$PORT"
@@ -15,7 +15,7 @@ trap 'kill $SERVER' EXIT
 until (exec 3<>"/dev/tcp/127.0.0.1/$PORT") 2>/dev/null; do kill -0 $SERVER; sleep 0.2; done
 export MONO_IOMAP=all
 if [ -n "${DISPLAY:-}" ]; then
-	mono 001_EspVerCheck/bin/Debug/net48/EspVerCheck.exe "$@"
+	mono EspVerCheck/bin/Debug/net48/EspVerCheck.exe "$@"
 else
-	xvfb-run -a mono 001_EspVerCheck/bin/Debug/net48/EspVerCheck.exe "$@"
+	xvfb-run -a mono EspVerCheck/bin/Debug/net48/EspVerCheck.exe "$@"
 fi
