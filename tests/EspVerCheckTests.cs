@@ -64,7 +64,7 @@ namespace Tests
                 GlobalType.DbInfoArray[i] = new GlobalType.DbInfo { Year = "" };
             GlobalType.DbInfoArray[0].Year = "2024年";
             GlobalType.DbInfoArray[0].DbVer = 2;
-            GlobalType.m_Check = new Check { GetFileVer = "1.0.0.0", OrgDbName = "テストDB" };
+            GlobalType.m_Check = new Check { FileVer = "1.0.0.0", OrgDbName = "テストDB" };
         }
 
         [TearDown]
@@ -89,7 +89,7 @@ namespace Tests
             AssertOutdated(() => GlobalType.DbInfoArray[0].DbVer = 1);
             AssertOutdated(() => File.Delete(wiz));
             AssertOutdated(() => File.Delete(skp));
-            AssertOutdated(() => GlobalType.m_Check.GetFileVer = "0.9.0.0");
+            AssertOutdated(() => GlobalType.m_Check.FileVer = "0.9.0.0");
         }
 
         [Test]
@@ -206,7 +206,7 @@ namespace Tests
 
             Assert.That(GlobalType.PgInfoArray[0].ProductVer, Is.EqualTo("2024.1.0.0"));
             Assert.That(GlobalType.PgInfoArray[1].ProductName, Is.EqualTo("EspVerCheck"));
-            Assert.That(check.GetFileVer, Is.EqualTo("2024.1.0.0"));
+            Assert.That(check.FileVer, Is.EqualTo("2024.1.0.0"));
             Assert.That(check.OrgDbName, Is.EqualTo("積算DB 2024年版"));
             Assert.That(GlobalType.KijyunArray[1].Name, Is.EqualTo("農林水産省"));
             Assert.That(GlobalType.KijyunArray[3].WizMk, Is.EqualTo("SUI"));

@@ -100,27 +100,26 @@ namespace Dorbebex.Tools
             if (N == null) return defaultValue;
             return N.InnerText;
         }
-        public static int GetAttributeInt(XmlNode node, string xpath)
+        public static int GetAttributeInt(XmlNode node, string name)
         {
-            // The xpath argument is used as a plain attribute name, not as an XPath.
-            if (node.Attributes[xpath] == null) return 0;
-            if (SMath.IsNumeric(node.Attributes[xpath].Value))
-                return Convert.ToInt32(Convert.ToDouble(node.Attributes[xpath].Value));
+            if (node.Attributes[name] == null) return 0;
+            if (SMath.IsNumeric(node.Attributes[name].Value))
+                return Convert.ToInt32(Convert.ToDouble(node.Attributes[name].Value));
             else
                 return 0;
         }
-        public static double GetAttributeDouble(XmlNode node, string xpath)
+        public static double GetAttributeDouble(XmlNode node, string name)
         {
-            if (node.Attributes[xpath] == null) return 0;
-            if (SMath.IsNumeric(node.Attributes[xpath].Value))
-                return Convert.ToDouble(node.Attributes[xpath].Value);
+            if (node.Attributes[name] == null) return 0;
+            if (SMath.IsNumeric(node.Attributes[name].Value))
+                return Convert.ToDouble(node.Attributes[name].Value);
             else
                 return 0;
         }
-        public static string GetAttributeString(XmlNode node, string xpath)
+        public static string GetAttributeString(XmlNode node, string name)
         {
-            if (node.Attributes[xpath] == null) return "";
-            return node.Attributes[xpath].Value;
+            if (node.Attributes[name] == null) return "";
+            return node.Attributes[name].Value;
         }
         /// <summary>
         /// 属性値を型を指定して取得する（属性がない場合、文字列は""、数値は0）

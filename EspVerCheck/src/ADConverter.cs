@@ -21,7 +21,7 @@ namespace EspVerCheck
         /// </summary>
         /// <param name="Year">変換すべき和暦</param>
         /// <returns>年月日形式に変更した和暦</returns>
-        public static string GetDummayDate(string Year)
+        public static string GetDummyDate(string Year)
         {
             // Argチェック
             if (Year == null) { return null; }
@@ -60,7 +60,7 @@ namespace EspVerCheck
             }
 
             // 年月日の形式にするためのダミー年月日を付加する
-            TrimStr = ADConverter.GetDummayDate(TrimStr);
+            TrimStr = ADConverter.GetDummyDate(TrimStr);
 
             // 日付を表す文字列を年月日に変換する
             DateTime Date;

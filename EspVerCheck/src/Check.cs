@@ -73,7 +73,7 @@ namespace EspVerCheck
 		/// <summary>
 		/// ファイルバージョン
 		/// </summary>
-		public string GetFileVer;
+		public string FileVer;
 		public String OrgDbName;
 		/// <summary>
 		/// バージョン情報の取得処理
@@ -161,10 +161,10 @@ namespace EspVerCheck
 			{
 				info = FileVersionInfo.GetVersionInfo(FilePath);
 				// ファイルバージョンの取得
-				this.GetFileVer = info.FileVersion;
+				this.FileVer = info.FileVersion;
 			}
 			else
-				this.GetFileVer = "***";
+				this.FileVer = "***";
 			#endregion
 			InitDbInfo();
 			result = LoadDbInfo();
@@ -397,9 +397,9 @@ namespace EspVerCheck
 			{
 				long iKijyunNo = long.Parse(dr[0].ToString());
 				int idx = -1;
-				for (int i = 0; i < GlobalType.KijyunNorray.Length; i++)
+				for (int i = 0; i < GlobalType.KijyunNoArray.Length; i++)
 				{
-					if (iKijyunNo == (int)GlobalType.KijyunNorray[i])
+					if (iKijyunNo == (int)GlobalType.KijyunNoArray[i])
 					{
 						idx = i;
 						break;
@@ -491,7 +491,7 @@ namespace EspVerCheck
 			GlobalType.PgInfo VCK = GlobalType.PgInfoArray[(int)GlobalType.ePgIdx.Vck];
 			//バージョンチェック
 			//本体
-			iCheck = CheckProductVer(GetFileVer, ESP.NewVer);
+			iCheck = CheckProductVer(FileVer, ESP.NewVer);
 			if (iCheck < 0)
 				return (true);
 			//バージョン確認

@@ -87,7 +87,7 @@ namespace EspVerCheck
 			Ksi =20403,
 			Knr =20406
 		};
-		public static eKijyunNo[] KijyunNorray = {
+		public static eKijyunNo[] KijyunNoArray = {
 						eKijyunNo.Kok,
 						eKijyunNo.Nor,
 						eKijyunNo.Ges,

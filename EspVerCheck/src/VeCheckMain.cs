@@ -57,7 +57,7 @@ namespace EspVerCheck
 			Check check = GlobalType.m_Check;
 			GlobalType.PgInfo ESP = GlobalType.PgInfoArray[(int)GlobalType.ePgIdx.Esp];
 			GlobalType.PgInfo VCK = GlobalType.PgInfoArray[(int)GlobalType.ePgIdx.Vck];
-			AddPg("本体", check.GetFileVer, ESP.NewVer);
+			AddPg("本体", check.FileVer, ESP.NewVer);
 			AddPg("バージョン確認ツール", Application.ProductVersion, VCK.NewVer);
 			lblDb.Text = "使用中のDB：" + check.OrgDbName;
 			string sInstallPath = DbInfo.GetInstallPath(ESP.Nendo, ESP.ProductName);
