@@ -1,6 +1,4 @@
 using System;
-using System.Windows.Forms;
-using Microsoft.Win32;
 
 namespace Dorbebex.Tools
 {

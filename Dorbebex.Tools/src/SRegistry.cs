@@ -8,8 +8,7 @@ namespace Dorbebex.Tools
         public static int GetValueInt(RegistryKey rKey, string name)
         {
             // A missing value is null, which Convert turns into 0.
-            int ret = Convert.ToInt32(rKey.GetValue(name));
-            return ret;
+            return Convert.ToInt32(rKey.GetValue(name));
         }
         public static int GetValueInt(RegistryKey rKey, string name, int def)
         {
@@ -26,8 +25,7 @@ namespace Dorbebex.Tools
         }
         public static double GetValueDouble(RegistryKey rKey, string name)
         {
-            double ret = Convert.ToDouble(rKey.GetValue(name));
-            return ret;
+            return Convert.ToDouble(rKey.GetValue(name));
         }
         public static double GetValueDouble(RegistryKey rKey, string name,double def)
         {

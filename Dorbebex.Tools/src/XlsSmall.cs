@@ -76,13 +76,13 @@ namespace Dorbebex.Tools
             // leaves the cell untouched.
             XmlNode N= Node.SelectSingleNode(name);
             if (N == null) return;
-            xlsCreator.Cell(Node.SelectSingleNode(name).InnerText).Value = value;
+            xlsCreator.Cell(N.InnerText).Value = value;
         }
         public void Value(string name, string value)
         {
             XmlNode N = Node.SelectSingleNode(name);
             if (N == null) return;
-            xlsCreator.Cell(Node.SelectSingleNode(name).InnerText).Str = value;
+            xlsCreator.Cell(N.InnerText).Str = value;
         }
     }
     /// <summary>

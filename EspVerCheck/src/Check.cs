@@ -129,14 +129,14 @@ namespace EspVerCheck
 				return (-1);
 			//ログイン/本体/バージョン確認プログラム情報を取得
 			GlobalType.PgInfoArray = new GlobalType.PgInfo[GlobalType.PgMax];
-			result = LoadPgInfo(doc, "/EspInfo/Pg", 0);
+			result = LoadPgInfo(doc, "/EspInfo/Pg", (int)GlobalType.ePgIdx.Esp);
 			if (result != 0)
 			{
 				MessageBox.Show("情報ファイル(プログラム情報・本体)の取得に失敗", Application.ProductName);
 				return (-1);
 			}
-			GlobalType.PgInfo PgIP = GlobalType.PgInfoArray[0];
-			result = LoadPgInfo(doc, "/EspInfo/ExPg/Pg", 1);
+			GlobalType.PgInfo PgIP = GlobalType.PgInfoArray[(int)GlobalType.ePgIdx.Esp];
+			result = LoadPgInfo(doc, "/EspInfo/ExPg/Pg", (int)GlobalType.ePgIdx.Vck);
 			if (result != 0)
 			{
 				MessageBox.Show("情報ファイル(プログラム情報・バージョン確認)の取得に失敗", Application.ProductName);
@@ -186,7 +186,7 @@ namespace EspVerCheck
 			if (node == null)
 				return (-1);
 			GlobalType.PgInfoArray[idx] = new GlobalType.PgInfo(node);
-			if (idx == 0)
+			if (idx == (int)GlobalType.ePgIdx.Esp)
 			{
 				GlobalType.ESPInfo = GlobalType.PgInfoArray[idx];
 			}
@@ -275,7 +275,7 @@ namespace EspVerCheck
 		public int LoadDSLInfo()
 		{
 			string dir;
-			GlobalType.PgInfo PgIP = GlobalType.PgInfoArray[0];
+			GlobalType.PgInfo PgIP = GlobalType.PgInfoArray[(int)GlobalType.ePgIdx.Esp];
 			dir = DbInfo.GetInstallPath(PgIP.Nendo, PgIP.ProductName);
 			StringBuilder sb = new StringBuilder();
 			sb.Length = 0;
@@ -332,7 +332,7 @@ namespace EspVerCheck
         private int LoadDbInfo()
 		{
 			string dir;
-			GlobalType.PgInfo PgIP = GlobalType.PgInfoArray[0];
+			GlobalType.PgInfo PgIP = GlobalType.PgInfoArray[(int)GlobalType.ePgIdx.Esp];
 			//ローカルDB情報の取得
 			dir = DbInfo.GetInstallPath(PgIP.Nendo, PgIP.ProductName);
 			StringBuilder sb = new StringBuilder();
@@ -546,8 +546,7 @@ namespace EspVerCheck
 			
 			if(myKey == null)
 				return -1;
-			int iProxyUse = ((int)myKey.GetValue("ProxyEnable", 0) == 0) ? ((bool)false).GetHashCode() : ((bool)true).GetHashCode();
-			bProxyUse = (iProxyUse == 0) ? false : true;
+			bProxyUse = (int)myKey.GetValue("ProxyEnable", 0) != 0;
 			ProxyServer = (String)myKey.GetValue("ProxyServer");
 			myKey.Close();
 			return 0;

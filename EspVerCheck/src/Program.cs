@@ -78,7 +78,7 @@ namespace EspVerCheck
             }
 
             // メインのバージョン情報
-            GlobalType.PgInfo ver = GlobalType.PgInfoArray[0];
+            GlobalType.PgInfo ver = GlobalType.PgInfoArray[(int)GlobalType.ePgIdx.Esp];
             if (args.Length == 2)
             {
                 // 本体からの呼び出しの場合はバージョンチェックを実施
@@ -102,7 +102,7 @@ namespace EspVerCheck
                 long mainHandle = long.Parse(args[1]);
                 // WM_QUIT posted to the caller's window handle is the completion signal;
                 // long.Parse throws if the second argument is not numeric.
-                WinAPI.API.PostMessage(new HandleRef((object)mainHandle, (IntPtr)mainHandle), WM_QUIT, (IntPtr)0, (IntPtr)0);
+                WinAPI.API.PostMessage(new HandleRef(mainHandle, (IntPtr)mainHandle), WM_QUIT, IntPtr.Zero, IntPtr.Zero);
             }
 
             // メイン画面を開く
